@@ -376,18 +376,18 @@ public class BreedingRoom : MonoBehaviour {
         // A petID of -1 or lower means the breeding failed.
         int success = response["petID"].AsInt;
 
-        // Index 0 is the pair inside the building, since in task mode each list holds at most that
-        // building's sheep.
-        if (breedableEwe.Count > 0)
+        // The selected pair is the one inside the building, whether the panel was reopened or the
+        // breed was started from it.
+        if (eweIdx >= 0)
         {
-            breedableEwe[0].status = 1;
-            breedableEwe[0].BackFromGrave();
+            breedableEwe[eweIdx].status = 1;
+            breedableEwe[eweIdx].BackFromGrave();
         }
 
-        if (breedableRam.Count > 0)
+        if (ramIdx >= 0)
         {
-            breedableRam[0].status = 1;
-            breedableRam[0].BackFromGrave();
+            breedableRam[ramIdx].status = 1;
+            breedableRam[ramIdx].BackFromGrave();
         }
 
         TextEffect.PlayOnQueueAndForget(TextLocalization.Language.text(success > -1 ? "breedSuccess":"breedFail"), 120, new Vector3(0.5f * Screen.width, 0.8f * Screen.height), new TextEffectPackage(

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the project's own scripts.
+/// </summary>
+public class MBehaviour : MonoBehaviour {
+}
