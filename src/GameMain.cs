@@ -21,7 +21,7 @@ public class GameMain : MonoBehaviour {
 	public int roomPassed;
 	public int weapon;
 
-	private List<MapComponent> rooms = new List<MapComponent>();
+	public List<MapComponent> rooms = new List<MapComponent>();
 
 	void Awake () {
 		_instance = this;

@@ -7,11 +7,13 @@ public class AndroidDialog
 {
 	/// <summary>The dialog on screen, if any.</summary>
 	public static AndroidDialog Open;
+	public static int created;
 	public string title, message;
 	public event Action<AndroidDialogResult> ActionComplete;
 
 	public static AndroidDialog Create(string title, string message, string yes, string no)
 	{
+		created++;
 		return Open = new AndroidDialog { title = title, message = message };
 	}
 

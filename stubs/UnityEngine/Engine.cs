@@ -109,6 +109,7 @@ namespace UnityEngine
 			DarkTonic.MasterAudio.MasterAudio.playing.Clear();
 			DarkTonic.MasterAudio.MasterAudio.played.Clear();
 			AndroidDialog.Open = null;
+			AndroidDialog.created = 0;
 			Advertisements.Advertisement.shown.Clear();
 			ZallaDexLogin.GameServer.Reset();
 		}
