@@ -298,6 +298,8 @@ public static class Program
 		Engine.Step();
 		Say("first room: exit {0} at {1}, material {2}, door places left {3}", first.exit.gameObject.name, first.exit.transform.position, first.exit.GetComponent<Renderer>().material.name, first.candidates.Count);
 		Say("second room at {0}, exit at {1}, rooms passed {2}", second.transform.position, second.exit.transform.position, GameMain.Instance.roomPassed);
+		Vector3 door = first.exit.transform.position, away = second.transform.position - door;
+		Say("second room's entrance on the first exit, room facing away: {0}", Math.Abs(away.magnitude - 5) < 1e-3f && Vector3.Dot(away, door - first.transform.position) > 0);
 		Say("way points {0}, event blocks {1}, bgm playing {2}, radar dots {3}", second.wayPoints.Count, second.events.Count, Breathing(second, "roomBgm"), Scenes.hud.rotateCenter.transform.childCount);
 		Engine.Run(1.1f);
 		Say("event points, metres from the exit: {0}", string.Join(" ", second.eventPoints.Select(e => Vector3.Distance(e.transform.position, second.exit.transform.position).ToString("F1"))));

@@ -113,9 +113,10 @@ public static class Scenes
 		go.SetActive(false);
 		go.AddComponent<Animator>().state = "idle";
 		T enemy = go.AddComponent<T>();
+		enemy.target = main.player;
 		if (setup != null)
 			setup(enemy);
-		Wire(enemy).target = null;
+		Wire(enemy);
 		go.SetActive(true);
 		return enemy;
 	}

@@ -99,16 +99,21 @@ public abstract class TextTween
     internal abstract void Apply(UILabel label, Vector3 position, float t);
 }
 
-public class TextColorTween : TextTween
+public abstract class TextTween<T> : TextTween
 {
-    Color from, to;
+    protected T from, to;
 
-    public TextColorTween(Color from, Color to, float seconds)
+    protected TextTween(T from, T to, float seconds)
     {
         this.from = from;
         this.to = to;
         this.seconds = seconds;
     }
+}
+
+public class TextColorTween : TextTween<Color>
+{
+    public TextColorTween(Color from, Color to, float seconds) : base(from, to, seconds) { }
 
     internal override void Apply(UILabel label, Vector3 position, float t)
     {
@@ -116,16 +121,9 @@ public class TextColorTween : TextTween
     }
 }
 
-public class TextScaleTween : TextTween
+public class TextScaleTween : TextTween<float>
 {
-    float from, to;
-
-    public TextScaleTween(float from, float to, float seconds)
-    {
-        this.from = from;
-        this.to = to;
-        this.seconds = seconds;
-    }
+    public TextScaleTween(float from, float to, float seconds) : base(from, to, seconds) { }
 
     internal override void Apply(UILabel label, Vector3 position, float t)
     {
@@ -133,16 +131,9 @@ public class TextScaleTween : TextTween
     }
 }
 
-public class TextPositionTween : TextTween
+public class TextPositionTween : TextTween<Vector3>
 {
-    Vector3 from, to;
-
-    public TextPositionTween(Vector3 from, Vector3 to, float seconds)
-    {
-        this.from = from;
-        this.to = to;
-        this.seconds = seconds;
-    }
+    public TextPositionTween(Vector3 from, Vector3 to, float seconds) : base(from, to, seconds) { }
 
     internal override void Apply(UILabel label, Vector3 position, float t)
     {

@@ -35,7 +35,7 @@ public class JobTests
 	[InlineData("shop", "pressed: mall gun -1", "released '2': mall gun 2, cost 200 coin, shades 0.2 1 0.2")]
 	[InlineData("result", "WIN, kills 7, cursor Selection", "server stats: roomPassed 3, zombieKilled 7, coin 700",
 		"coins saved 700, cursor CrossHair, result shown False, kills 0")]
-	[InlineData("rooms", "first room: exit Door(Clone) at", "material brick, door places left 1", "rooms passed 1",
+	[InlineData("rooms", "first room: exit Door(Clone) at", "material brick, door places left 1", "rooms passed 1", "second room's entrance on the first exit, room facing away: True",
 		"way points 1, event blocks 3, bgm playing True, radar dots 2", " 1.0\n", "second room destroyed: bgm playing False, radar dots 1")]
 	[InlineData("breed", "[000000]White Sheep (White Sheep) and [000000]Black Sheep (Black Sheep): price 300, ram switcher True, ewe switcher False",
 		"next ram Golden Sheep: stars 5, price 700, 5 min", "asked: Breed these two sheep?", "started: coins 300, ram status 101, ewe status 101, Time left: 00:05:00",
