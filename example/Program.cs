@@ -136,6 +136,7 @@ public static class Program
 		m.onDamage(30);
 		Engine.Step();
 		Say("hit while screaming: hp {0}, {1}", m.hitPoint, m.state);
+		m.damage = 7;
 		m.gameObject.SendMessage("endScream");
 		Engine.Step();
 		m.gameObject.SendMessage("doAttack");
@@ -333,8 +334,8 @@ public static class Program
 		room.Collect();
 		Engine.Step();
 		Sheep lamb = SaveData.instance.Sheeps.Last();
-		Say("collected: ram status {0}, ewe status {1}, lamb {2} of {3} breed, observed {4}, breeds {5}", ram.status, ewe.status, lamb.sheepID,
-			lamb.breedName == "golden" || lamb.breedName == "black" ? "a parent's" : "another", room.observePanel.activeSelf, PlayerPrefs.GetInt("breedCount"));
+		Say("collected: ram status {0}, ewe status {1}, lamb {2} of {3} breed, observed {4}, breeds {5}, sheep saved {6}", ram.status, ewe.status, lamb.sheepID,
+			lamb.breedName == "golden" || lamb.breedName == "black" ? "a parent's" : "another", room.observePanel.activeSelf, PlayerPrefs.GetInt("breedCount"), PlayerPrefs.GetInt("sheeps"));
 		Say("floating text: {0}", Scenes.floating.text);
 	}
 

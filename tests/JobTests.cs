@@ -21,7 +21,7 @@ public class JobTests
 		"knocked behind a wall: back at (0.00, 0.00, 6.00)", "killed: Dead, breathing False, kills 1, radar dots 0", "player walks up to the dead: Dead, playing die")]
 	[InlineData("police", "alert: Alert, 124 degrees off the player, playing move", "3 s later: 1 degrees off", "1 m away: Attack, one of the two attacks: True",
 		"killed: Dead, kills 1, sounds Burp1 swing footStep2 Burp2 Burp3")]
-	[InlineData("maid", "hats on 1, weapons on 1", "hit to hp 40: playing scream", "hit while screaming: hp 40", "angry attack: Attack, player hp 85",
+	[InlineData("maid", "hats on 1, weapons on 1", "hit to hp 40: playing scream", "hit while screaming: hp 40", "angry attack: Attack, player hp 90", "cooling down: slid 1.1 m",
 		"head shot kill: Dead, head broken True, hats on 0")]
 	[InlineData("hud", "zombie 5 m off: dot shown True at (8.44, 11.25, 0.00), red True", "zombie 20 m off: dot shown False",
 		"facing north-west: radar x axis (0.71, -0.71, 0.00), move arrow shown True", "reloading: ammo '', reload shown True",
@@ -40,7 +40,7 @@ public class JobTests
 	[InlineData("breed", "[000000]White Sheep (White Sheep) and [000000]Black Sheep (Black Sheep): price 300, ram switcher True, ewe switcher False",
 		"next ram Golden Sheep: stars 5, price 700, 5 min", "asked: Breed these two sheep?", "started: coins 300, ram status 101, ewe status 101, Time left: 00:05:00",
 		"collect before the end: Time left: 00:05:00", "300 s later: Breeding complete!",
-		"collected: ram status 1, ewe status 1, lamb 1000 of a parent's breed, observed True, breeds 1", "floating text: A lamb is born!")]
+		"collected: ram status 1, ewe status 1, lamb 1000 of a parent's breed, observed True, breeds 1, sheep saved 5", "floating text: A lamb is born!")]
 	[InlineData("altar", "[000000]White Sheep (White Sheep), switcher True", "next: [000000]Golden Sheep (Old Golden Sheep), stars 5",
 		"asked: Sacrifice this ram at the altar?", "sacrificed: status 4, on the ranch False, listed now [000000]White Sheep, switcher False",
 		"floating text: You got a bale of wool!", "server refuses: status 1, on the ranch True", "no ram left: shown True")]
