@@ -58,7 +58,8 @@ public class TouchBackground : MonoBehaviour
         Bounds own = item.collider.bounds;
         Vector3 offset = own.center - item.transform.position;
         Vector3 ext = own.extents;
-        List<Vector3> centers = new List<Vector3> { spot + offset };
+        Vector3 c = spot + offset;
+        List<Vector3> centers = new List<Vector3> { c };
         foreach (Draggable other in _instance.nonStackables)
         {
             if (other == item)
@@ -66,7 +67,6 @@ public class TouchBackground : MonoBehaviour
                 continue;
             }
             Bounds b = other.collider.bounds;
-            Vector3 c = spot + offset;
             centers.Add(new Vector3(b.min.x - ext.x, c.y, c.z));
             centers.Add(new Vector3(b.max.x + ext.x, c.y, c.z));
             centers.Add(new Vector3(c.x, b.min.y - ext.y, c.z));
@@ -74,12 +74,12 @@ public class TouchBackground : MonoBehaviour
         }
         Vector3 best = spot;
         float bestDistance = float.MaxValue;
-        foreach (Vector3 c in centers)
+        foreach (Vector3 center in centers)
         {
-            float distance = (c - offset - spot).sqrMagnitude;
-            if (distance < bestDistance && Inside(c) && Clear(item, c, ext))
+            float distance = (center - offset - spot).sqrMagnitude;
+            if (distance < bestDistance && Inside(center) && Clear(item, center, ext))
             {
-                best = c - offset;
+                best = center - offset;
                 bestDistance = distance;
             }
         }
