@@ -52,11 +52,10 @@ namespace UnityEngine
 			foreach (MonoBehaviour m in Live())
 				if (Live(m))
 					Call(m, "Update");
+			// Routines of objects switched off or destroyed were dropped then.
 			foreach (Routine r in routines.ToList())
 			{
-				if (!r.owner.gameObject.activeInHierarchy)
-					routines.Remove(r);
-				else if (r.ready())
+				if (r.ready())
 				{
 					routines.Remove(r);
 					Advance(r);
@@ -138,11 +137,13 @@ namespace UnityEngine
 				foreach (MonoBehaviour m in go.components.OfType<MonoBehaviour>().ToList())
 				{
 					if (on)
+					{
 						Wake(m);
-					else if (m.awoken && m.enabled)
+						continue;
+					}
+					if (m.awoken && m.enabled)
 						Call(m, "OnDisable");
-					if (!on)
-						routines.RemoveAll(r => r.owner == m);
+					routines.RemoveAll(r => r.owner == m);
 				}
 		}
 
