@@ -344,6 +344,7 @@ public static class Program
 		Scenes.Ranch();
 		Sheep young = Scenes.Sheep("white", 1, 1);
 		Sheep old = Scenes.Sheep("golden", 1, 2, 2);
+		Scenes.Sheep("black", 0, 3);
 		Altar altar = Scenes.altar;
 		OpenPanelButton.Open(altar.gameObject);
 		Say("{0} ({1}), switcher {2}", altar.ramName.text, altar.ramBreed.text, altar.maleSwitcher.activeSelf);

@@ -42,7 +42,7 @@ public class Altar : MonoBehaviour {
         {
             // Status 2 rams also qualify here; RefreshRam labels them with the "old" variant of
             // the breed name.
-            if (SaveData.instance.Sheeps[i].status == 1 || SaveData.instance.Sheeps[i].status == 2)
+            if (SaveData.instance.Sheeps[i].gender == 1 && (SaveData.instance.Sheeps[i].status == 1 || SaveData.instance.Sheeps[i].status == 2))
             {
                 breedableRam.Add(SaveData.instance.Sheeps[i]);
             }

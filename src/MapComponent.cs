@@ -96,7 +96,7 @@ public class MapComponent : MBehaviour
                 }
                 else
                 {
-                    return 1;
+                    return exitDistA * Mathf.Cos(angle) < exitDistB * Mathf.Cos(angle2) ? 1 : 0;
                 }
             }
             else
@@ -107,7 +107,7 @@ public class MapComponent : MBehaviour
                 }
                 else
                 {
-                    return 1;
+                    return exitDistA < exitDistB ? 1 : 0;
                 }
             }
         });
@@ -149,7 +149,7 @@ public class MapComponent : MBehaviour
         Vector3 origin = tempEntrance.transform.up;
         // Rolls the entrance about its forward axis until its up vector is opposite the previous
         // door's up vector.
-        ang = Vector3.Angle(origin, -1 * ori);
+        ang = Vector3.SignedAngle(origin, -1 * ori, tempEntrance.transform.forward);
         tempEntrance.transform.RotateAround(tempEntrance.transform.position, tempEntrance.transform.forward, ang);
 
         Vector3 dir = previousRoom.transform.position - doorInfo.transform.position;

@@ -125,7 +125,6 @@ public class RanchRules : SceneTest
 	[Fact]
 	public void AltarCyclesBackToTheFirstRam()
 	{
-		ewe.status = 4;
 		Scenes.Sheep("golden", 1, 3);
 		OpenPanelButton.Open(Scenes.altar.gameObject);
 		Scenes.altar.ChangeRam();
