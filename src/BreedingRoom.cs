@@ -57,6 +57,7 @@ public class BreedingRoom : MonoBehaviour {
     {
         // -1 marks "nothing selected" and gates RefreshPrice, StartBreed and the change buttons.
         ramIdx = eweIdx = -1;
+        countingDown = false;
         workshopStatus.text = string.Empty;
 
         breedableRam = new List<Sheep>();

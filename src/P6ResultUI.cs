@@ -49,7 +49,9 @@ public class P6ResultUI : MonoBehaviour {
 	/// </summary>
 	void saveComplete(string error, string message)
 	{
-		saveCompNum++;
+		// Replies that come after the timeout are not counted toward the next results screen.
+		if(saving)
+			saveCompNum++;
 	}
 	
 	IEnumerator backToTitle()

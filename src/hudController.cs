@@ -112,7 +112,7 @@ public class hudController : MonoBehaviour {
 		rotateCenter.transform.localEulerAngles = new Vector3(0, 0, angle);
 		
 		// The movement arrow is recomputed only when the move direction changes; reset clears
-		// tempMoveD so the next call redraws it.
+		// tempMoveD and hides the arrow to match.
 		if (tempMoveD != moveDir) {
 			tempMoveD = moveDir;
 		}
@@ -242,6 +242,7 @@ public class hudController : MonoBehaviour {
 		}
 		_instance.enemies.Clear();
 		_instance.tempMoveD = Vector3.zero;
+		_instance.direction.SetActive(false);
 		_instance.resultScreen.SetActive(false);
 	}
 }
