@@ -195,7 +195,6 @@ public class MaidController : EnemyController
         Vector3 targetPos = target.transform.position;
         Vector3 dir = (targetPos - transform.position);
         dir = new Vector3(dir.x, 0, dir.z);
-        Vector3 clampedDir = dir.normalized;
         float angle = Vector3.Angle(dir, transform.forward);
         rotating = false;
         // Turns only when off by more than one degree; a snap while sliding, a slerp scaled by
@@ -228,9 +227,6 @@ public class MaidController : EnemyController
         float moveSpeed = angryMode ? (rotating ? runningSpeed / 2 : runningSpeed) : (rotating ? walkingSpeed / 2 : walkingSpeed);
         sliding = false;
         Vector3 targetPos = target.transform.position;
-        Vector3 dir = (targetPos - transform.position);
-        dir = new Vector3(dir.x, 0, dir.z);
-        Vector3 clampedDir = dir.normalized;
         float dist = Vector3.Distance(transform.position, targetPos);
         if (dist > attackRange)
         {

@@ -51,7 +51,6 @@ public class PoliceController : EnemyController {
 		}
 		
 		Vector3 targetPos = target.transform.position;
-		Vector3 relevantPos = targetPos - transform.position ;
 		float distance = Vector3.Distance(transform.position,targetPos);
 		// Line-of-sight check is cast from 1 unit above the feet; any non-Player hit first forces
 		// Idle.
@@ -140,7 +139,6 @@ public class PoliceController : EnemyController {
 		Vector3 targetPos = target.transform.position;
 		Vector3 relevantPos = targetPos - transform.position ;
 		relevantPos = new Vector3(relevantPos.x, 0, relevantPos.z);
-		Vector3 dir = relevantPos.normalized;
 		float angle = Vector3.Angle(relevantPos,transform.forward);
 		rotating = false;
 		if(angle > 1)
@@ -162,9 +160,6 @@ public class PoliceController : EnemyController {
 	bool checkAlert()
 	{
 		Vector3 targetPos = target.transform.position;
-		Vector3 relevantPos = targetPos - transform.position ;
-		relevantPos = new Vector3(relevantPos.x, 0, relevantPos.z);
-		Vector3 dir = relevantPos.normalized;
 		float distance = Vector3.Distance(transform.position,targetPos);
 		
 		if(distance > attackRange)

@@ -41,7 +41,6 @@ public class ZombieController : EnemyController {
 	void checkInWall()
 	{
 		Vector3 targetPos = target.transform.position;
-		Vector3 relevantPos = targetPos - transform.position ;
 		float distance = Vector3.Distance(transform.position,targetPos);
 		
 		Ray ray = new Ray(transform.position + new Vector3(0,1f,0),targetPos - transform.position);
@@ -102,7 +101,6 @@ public class ZombieController : EnemyController {
 		}
 		
 		Vector3 targetPos = target.transform.position;
-		Vector3 relevantPos = targetPos - transform.position ;
 		float distance = Vector3.Distance(transform.position,targetPos);
 		Ray ray = new Ray(transform.position + new Vector3(0,1f,0),targetPos - transform.position);
 		RaycastHit hit = new RaycastHit();
