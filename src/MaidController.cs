@@ -106,7 +106,7 @@ public class MaidController : EnemyController
         // The ray starts one unit up and stops at the target distance, so only blockers between
         // the two count.
         Ray ray = new Ray(transform.position + new Vector3(0, 1, 0), targetPos - transform.position);
-        RaycastHit hit = new RaycastHit();
+        RaycastHit hit;
         if (Physics.Raycast(ray, out hit, dist, mask))
         {
             // Line of sight blocked by anything not tagged Player forces Idle and breathing.
@@ -151,7 +151,7 @@ public class MaidController : EnemyController
                     coolingDown = attackInterval;
                     // Chooses a random slide direction for the next cooldown, and the animator
                     // mirrors it.
-                    slideLeft = (Random.Range(0, 2) > 0) ? true : false;
+                    slideLeft = Random.Range(0, 2) > 0;
                     ani.SetBool("slideLeft", slideLeft);
                 }
                 break;

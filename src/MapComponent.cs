@@ -121,7 +121,7 @@ public class MapComponent : MBehaviour
         if (!goal)
         {
             GameObject tempExit = new GameObject();
-            tempExit.transform.parent = exit.gameObject.transform;
+            tempExit.transform.parent = exit.transform;
             tempExit.transform.localPosition = new Vector3(0, 0, 1);
             eventPoints.Add(tempExit);
         }
@@ -139,7 +139,6 @@ public class MapComponent : MBehaviour
     /// </summary>
     public void connect(MapComponent previousRoom)
     {
-        float ang = -1;
         DoorComponent doorInfo = previousRoom.exit;
         tempEntrance.transform.parent = transform.parent;
         transform.parent = tempEntrance.transform;
@@ -149,7 +148,7 @@ public class MapComponent : MBehaviour
         Vector3 origin = tempEntrance.transform.up;
         // Rolls the entrance about its forward axis until its up vector is opposite the previous
         // door's up vector.
-        ang = Vector3.SignedAngle(origin, -1 * ori, tempEntrance.transform.forward);
+        float ang = Vector3.SignedAngle(origin, -1 * ori, tempEntrance.transform.forward);
         tempEntrance.transform.RotateAround(tempEntrance.transform.position, tempEntrance.transform.forward, ang);
 
         Vector3 dir = previousRoom.transform.position - doorInfo.transform.position;
@@ -174,7 +173,7 @@ public class MapComponent : MBehaviour
     {
         if (bgm != string.Empty)
         {
-            DarkTonic.MasterAudio.MasterAudio.PlaySound3DAtTransform(bgm, gameObject.transform);
+            DarkTonic.MasterAudio.MasterAudio.PlaySound3DAtTransform(bgm, transform);
         }
     }
 
@@ -182,7 +181,7 @@ public class MapComponent : MBehaviour
     {
         if (bgm != string.Empty)
         {
-            DarkTonic.MasterAudio.MasterAudio.StopSoundGroupOfTransform(gameObject.transform, bgm);
+            DarkTonic.MasterAudio.MasterAudio.StopSoundGroupOfTransform(transform, bgm);
         }
     }
 

@@ -55,7 +55,7 @@ public class PoliceController : EnemyController {
 		// Line-of-sight check is cast from 1 unit above the feet; any non-Player hit first forces
 		// Idle.
 		Ray ray = new Ray(transform.position + new Vector3(0,1f,0),targetPos - transform.position);
-		RaycastHit hit = new RaycastHit();
+		RaycastHit hit;
 		if(Physics.Raycast(ray,out hit, distance, mask))
 		{
 			if(hit.transform.tag!="Player")

@@ -44,7 +44,7 @@ public class ZombieController : EnemyController {
 		float distance = Vector3.Distance(transform.position,targetPos);
 		
 		Ray ray = new Ray(transform.position + new Vector3(0,1f,0),targetPos - transform.position);
-		RaycastHit hit = new RaycastHit();
+		RaycastHit hit;
 		
 		if(Physics.Raycast(ray,out hit, distance, mask))
 		{
@@ -103,7 +103,7 @@ public class ZombieController : EnemyController {
 		Vector3 targetPos = target.transform.position;
 		float distance = Vector3.Distance(transform.position,targetPos);
 		Ray ray = new Ray(transform.position + new Vector3(0,1f,0),targetPos - transform.position);
-		RaycastHit hit = new RaycastHit();
+		RaycastHit hit;
 		if(Physics.Raycast(ray,out hit, distance, mask))
 		{
 			if(hit.transform.tag!="Player")

@@ -99,11 +99,9 @@ public class hudController : MonoBehaviour {
 	}
 
 	private void rRotate(Vector3 faceDir, Vector3 moveDir) {
-		float angle = 0f;
-
 		// Vector3.Angle is unsigned (0 to 180), so the sign is restored from the x component
 		// below.
-		angle = Vector3.Angle(new Vector3(0, 0, 1), new Vector3(faceDir.x, 0, faceDir.z));
+		float angle = Vector3.Angle(new Vector3(0, 0, 1), new Vector3(faceDir.x, 0, faceDir.z));
 		
 		if (faceDir.x < 0) {
 			angle *= -1f;
@@ -159,15 +157,15 @@ public class hudController : MonoBehaviour {
 
 	public static void updateAmmo(string ammoStr) {
 		// Any ammo update ends the reload display.
-		if (_instance.reloadObj.gameObject.activeSelf) {
-			_instance.reloadObj.gameObject.SetActive(false);
+		if (_instance.reloadObj.activeSelf) {
+			_instance.reloadObj.SetActive(false);
 		}
 		_instance.ammoLabel.text = ammoStr;
 	}
 
 	public static void reload() {
 		_instance.ammoLabel.text = string.Empty;
-		_instance.reloadObj.gameObject.SetActive(true);
+		_instance.reloadObj.SetActive(true);
 	}
 
 	public static void changeWeaponIcon(int idx) {
