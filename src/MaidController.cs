@@ -105,7 +105,7 @@ public class MaidController : EnemyController
         float dist = Vector3.Distance(transform.position, targetPos);
         // The ray starts one unit up and stops at the target distance, so only blockers between
         // the two count.
-        Ray ray = new Ray(transform.position + new Vector3(0, 1, 0), targetPos - transform.position);
+        Ray ray = new Ray(transform.position + Vector3.up, targetPos - transform.position);
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, dist, mask))
         {

@@ -122,7 +122,7 @@ public class MapComponent : MBehaviour
         {
             GameObject tempExit = new GameObject();
             tempExit.transform.parent = exit.transform;
-            tempExit.transform.localPosition = new Vector3(0, 0, 1);
+            tempExit.transform.localPosition = Vector3.forward;
             eventPoints.Add(tempExit);
         }
     }

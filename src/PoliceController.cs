@@ -54,7 +54,7 @@ public class PoliceController : EnemyController {
 		float distance = Vector3.Distance(transform.position,targetPos);
 		// Line-of-sight check is cast from 1 unit above the feet; any non-Player hit first forces
 		// Idle.
-		Ray ray = new Ray(transform.position + new Vector3(0,1f,0),targetPos - transform.position);
+		Ray ray = new Ray(transform.position + Vector3.up,targetPos - transform.position);
 		RaycastHit hit;
 		if(Physics.Raycast(ray,out hit, distance, mask))
 		{

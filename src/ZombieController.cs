@@ -43,7 +43,7 @@ public class ZombieController : EnemyController {
 		Vector3 targetPos = target.transform.position;
 		float distance = Vector3.Distance(transform.position,targetPos);
 		
-		Ray ray = new Ray(transform.position + new Vector3(0,1f,0),targetPos - transform.position);
+		Ray ray = new Ray(transform.position + Vector3.up,targetPos - transform.position);
 		RaycastHit hit;
 		
 		if(Physics.Raycast(ray,out hit, distance, mask))
@@ -102,7 +102,7 @@ public class ZombieController : EnemyController {
 		
 		Vector3 targetPos = target.transform.position;
 		float distance = Vector3.Distance(transform.position,targetPos);
-		Ray ray = new Ray(transform.position + new Vector3(0,1f,0),targetPos - transform.position);
+		Ray ray = new Ray(transform.position + Vector3.up,targetPos - transform.position);
 		RaycastHit hit;
 		if(Physics.Raycast(ray,out hit, distance, mask))
 		{

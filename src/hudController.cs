@@ -91,7 +91,7 @@ public class hudController : MonoBehaviour {
 
 	public static void showHint(string str) {
 		_instance.hintLabel.text = str;
-		_instance.hintLabel.color = new Color(1, 1, 1, 1);
+		_instance.hintLabel.color = Color.white;
 	}
 
 	public static void radarRotate(Vector3 faceDir, Vector3 moveDir) {
@@ -101,7 +101,7 @@ public class hudController : MonoBehaviour {
 	private void rRotate(Vector3 faceDir, Vector3 moveDir) {
 		// Vector3.Angle is unsigned (0 to 180), so the sign is restored from the x component
 		// below.
-		float angle = Vector3.Angle(new Vector3(0, 0, 1), new Vector3(faceDir.x, 0, faceDir.z));
+		float angle = Vector3.Angle(Vector3.forward, new Vector3(faceDir.x, 0, faceDir.z));
 		
 		if (faceDir.x < 0) {
 			angle *= -1f;
@@ -123,7 +123,7 @@ public class hudController : MonoBehaviour {
 		}
 		else {
 			direction.SetActive(true);
-			angle = Vector3.Angle(new Vector3(0, 0, 1), new Vector3(moveDir.x, 0, moveDir.z));
+			angle = Vector3.Angle(Vector3.forward, new Vector3(moveDir.x, 0, moveDir.z));
 			
 			// The sign is opposite to the facing case, presumably because the arrow lives under
 			// the already rotated centre.
