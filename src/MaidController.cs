@@ -25,10 +25,10 @@ public class MaidController : EnemyController
         }
         // Random.Range with int bounds excludes the upper bound, so the index stays inside the
         // array.
-        int num = Random.Range(0, hats.Length);
-        hats[num].SetActive(true);
-        num = Random.Range(0, weapons.Length);
-        weapons[num].SetActive(true);
+        int idx = Random.Range(0, hats.Length);
+        hats[idx].SetActive(true);
+        idx = Random.Range(0, weapons.Length);
+        weapons[idx].SetActive(true);
     }
 
     public override void OnEnable()
